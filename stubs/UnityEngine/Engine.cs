@@ -25,6 +25,7 @@ namespace UnityEngine
 
         public static readonly List<string> log = new List<string>();
         public static bool quit;
+        public static event Action<string> sceneLoaded;
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
@@ -39,6 +40,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.Skip(first).ToArray())
                 foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToArray()) Refresh(b);
             FlushDestroyed();
+            if (sceneLoaded != null) sceneLoaded(name);
         }
 
         public static void Frame()

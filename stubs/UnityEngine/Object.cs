@@ -95,6 +95,8 @@ namespace UnityEngine
             return default(T);
         }
 
+        public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
+
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             List<T> found = new List<T>();
