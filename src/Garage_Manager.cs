@@ -805,6 +805,7 @@ public class Garage_Manager : MonoBehaviour
             freeTrialWindow.gameObject.SetActive(false);
 
             Info_Prompter.myInfoPrompterInstance.trialBikeIndex = currentBikeIndex;
+            Info_Prompter.myInfoPrompterInstance.bikeTrialUsed = currentBike.lockedInitially;
         }
         else
         {

@@ -22,8 +22,6 @@ public class Info_Prompter : MonoBehaviour
 
     private void Awake()
     {
-        // Duplicates destroy themselves, yet myInfoPrompterInstance is still set to the duplicate
-        // after this.
         if (_instance != null && _instance != this)
         {
             Destroy(this.gameObject);
@@ -31,9 +29,8 @@ public class Info_Prompter : MonoBehaviour
         else
         {
             _instance = this;
+            myInfoPrompterInstance = this;
         }
-
-        myInfoPrompterInstance = this;
     }
 
     // Start is called before the first frame update
