@@ -61,7 +61,7 @@ static class Play
 
     public static bool Shown(string name)
     {
-        return Obj(name).activeInHierarchy;
+        return Obj(name).activeSelf;
     }
 
     public static string Text(string name)
