@@ -15,7 +15,7 @@ using UnityStandardAssets.Utility;
 public static class Scenes
 {
     public const int NodeCount = 11;
-    public const float NodeSpacing = 40f;
+    public const float NodeSpacing = 150f;
     public static readonly string[] BikeNames = { "Scout", "Harley", "Duke", "R1" };
 
     public static void Register()
@@ -300,7 +300,7 @@ public static class Scenes
                 reward2 = 300 + 100 * i,
                 reward3 = 150 + 100 * i,
                 startTime = 8f,
-                timePerCP = 2f,
+                timePerCP = 5.5f,
                 stars3Time = 16f,
                 stars2Time = 10f
             };

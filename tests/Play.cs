@@ -91,6 +91,6 @@ static class Play
         Click("Garage_Manager.GoNextToCharacterSelection");
         Click("Garage_Manager.GoNextToCharacterSelection");
         Click("Level_Manager.ApplyLevel", level);
-        Wait(4f);
+        Wait(3.2f);
     }
 }
