@@ -46,7 +46,6 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.deltaTime = FrameTime * Time.timeScale;
-            Time.time += Time.deltaTime;
             down = pressed;
             pressed = new HashSet<KeyCode>();
             MonoBehaviour[] live = Behaviours().Where(b => b.live).ToArray();

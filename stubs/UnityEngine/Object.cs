@@ -141,8 +141,6 @@ namespace UnityEngine
 
         public Transform parent { get { return parentTransform; } set { SetParent(value); } }
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-        public int childCount { get { return kids.Count; } }
-        public Transform GetChild(int i) { return kids[i]; }
 
         public void SetParent(Transform p, bool worldPositionStays = true)
         {
@@ -172,7 +170,6 @@ namespace UnityEngine
 
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
 
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * p; }
         public Vector3 InverseTransformPoint(Vector3 p) { return Quaternion.Inverse(rotation) * (p - position); }
@@ -226,7 +223,5 @@ namespace UnityEngine
             if (Engine.Step(c)) routines.Add(c);
             return c;
         }
-
-        public void StopAllCoroutines() { routines.Clear(); }
     }
 }

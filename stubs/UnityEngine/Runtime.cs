@@ -11,7 +11,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime;
-        public static float time;
         public static float timeScale = 1f;
     }
 
@@ -54,7 +53,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { saved[key ?? ""] = value; }
         public static void SetFloat(string key, float value) { saved[key ?? ""] = value; }
         public static void SetString(string key, string value) { saved[key ?? ""] = value; }
-        public static bool HasKey(string key) { return saved.ContainsKey(key ?? ""); }
         public static void DeleteAll() { saved.Clear(); }
     }
 
