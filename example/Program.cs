@@ -43,7 +43,10 @@ public static class Program
                 Console.WriteLine("Command failed: " + (e.InnerException ?? e).Message);
             }
         }
-        Application.Quit();
+        if (!Engine.quit)
+        {
+            Application.Quit();
+        }
     }
 
     static void Run(string[] words)
