@@ -45,6 +45,7 @@ public class ServiceTests
         Play.Load();
         Assert.Equal("Rider", Play.Text("ProfileName"));
         Assert.Equal(new[] { "ACHIEVEMENT_ID_GET_SET_GO", "ACHIEVEMENT_ID_BIKE_KEEPER" }, PlayGamesPlatform.reported);
+        Engine.Frame();
         Assert.NotNull(Play.Obj("ProfilePic").GetComponent<Image>().sprite);
         Play.Click("Check_Achievements.ShowAchievements");
         Assert.True(Play.Logged("Achievements UI shown"));

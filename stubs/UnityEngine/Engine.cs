@@ -49,6 +49,7 @@ namespace UnityEngine
             down = pressed;
             pressed = new HashSet<KeyCode>();
             MonoBehaviour[] live = Behaviours().Where(b => b.live).ToArray();
+            var running = Behaviours().SelectMany(b => b.routines.Select(c => new { b, c })).ToArray();
             foreach (MonoBehaviour b in live)
                 if (b.live && !b.started)
                 {
@@ -57,9 +58,8 @@ namespace UnityEngine
                 }
             foreach (MonoBehaviour b in live)
                 if (b.live) Call(b, "Update");
-            foreach (MonoBehaviour b in Behaviours().ToArray())
-                foreach (Coroutine c in b.routines.ToArray())
-                    if (b.routines.Contains(c) && !Step(c)) b.routines.Remove(c);
+            foreach (var r in running)
+                if (r.b.routines.Contains(r.c) && !Step(r.c)) r.b.routines.Remove(r.c);
             foreach (MonoBehaviour b in live)
                 if (b.live) Call(b, "LateUpdate");
             down = new HashSet<KeyCode>();
