@@ -304,7 +304,9 @@ public class RaceTests
         Play.Click("Menu_Manager.Replay");
         Play.Wait(0.1f);
         Assert.Equal(1, Play.Get<Menu_Manager>().currentLevelIndex);
+        Engine.log.Clear();
         Play.Click("Menu_Manager.Home");
+        Assert.True(Play.Logged("Interstitial ad shown: interstitial_play"));
         Assert.NotNull(Play.Get<Main_Menu_Manger>());
     }
 
