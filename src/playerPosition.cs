@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Follows the player's bike along myPath from startIndex to endIndex: each node reached is a
-/// checkpoint in a checkpoint race, and the end node finishes the race.
+/// checkpoint in a checkpoint race, and the node before endIndex, where AI_Movement completes,
+/// finishes the race.
 /// </summary>
 public class playerPosition : MonoBehaviour
 {
@@ -37,14 +38,15 @@ public class playerPosition : MonoBehaviour
             return;
 
         Vector3 node = myPath.nodes[currentIndex].position;
-        if (Vector3.Distance(transform.position, node) <= reachDistance || transform.InverseTransformPoint(node).z < 0)
+        Vector3 along = node - myPath.nodes[currentIndex - direction].position;
+        if (Vector3.Distance(transform.position, node) <= reachDistance || Vector3.Dot(transform.position - node, along) > 0)
         {
             if (theMM.checkPointRace)
             {
                 theMM.checkPointsPassed++;
             }
 
-            if (currentIndex == endIndex)
+            if (currentIndex == endIndex - 1)
             {
                 FinishRace();
             }

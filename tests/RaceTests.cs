@@ -149,7 +149,7 @@ public class RaceTests
         Assert.True(total > 500);
         Assert.Equal(200 + total, Play.Pref("PL_Money"));
         Assert.Equal(3, Play.Pref("LV0_Stars"));
-        Assert.InRange(PlayerPrefs.GetFloat("LV0_BT"), 44f, 50f);
+        Assert.InRange(PlayerPrefs.GetFloat("LV0_BT"), 40f, 45f);
         Assert.Equal(1, Play.Pref("LV1_UL") & Play.Pref("PL_GSG") & Play.Pref("PL_SC"));
         Assert.Equal(0.1f, Time.timeScale, 1);
     }
@@ -204,8 +204,8 @@ public class RaceTests
         Assert.True(Play.Shown("cpScreen1"));
         Assert.Equal("Yes! You rode through all the checkpoints!", Play.Text("cpRemarkText"));
         Assert.Equal(((int)rm.passedTime) + "sec", Play.Text("cpExtraTimeText"));
-        Assert.Equal(2, Play.Pref("LV1_Stars"));
-        Assert.Equal("400", Play.Text("levelRewardText"));
+        Assert.Equal(1, Play.Pref("LV1_Stars"));
+        Assert.Equal("250", Play.Text("levelRewardText"));
         Assert.Equal(1, Play.Pref("LV2_UL"));
     }
 
@@ -250,13 +250,32 @@ public class RaceTests
     }
 
     [Fact]
-    public void TheSprintClockCountsUpAndRanksThePlayerBehindRivalsAhead()
+    public void TheSprintClockCountsUpAndALateStartFinishesWhereTheBikesAre()
     {
         Play.ToRace(0);
-        Play.Wait(2f);
+        Play.Wait(6f);
         Rank_Manager rm = Play.Get<Rank_Manager>();
-        Assert.InRange(rm.passedTime, 2f, 2.2f);
+        Assert.InRange(rm.passedTime, 6f, 6.2f);
         Assert.Equal(4, rm.lastPlayerRank);
+
+        Engine.SetAxis("Vertical", 1f);
+        Play.Wait(55f);
+        Assert.Equal(1, Rivals().Count(r => r.completedRace));
+        Assert.Equal("2", Play.Text("positionText"));
+    }
+
+    [Fact]
+    public void TurningRoundPassesNoNode()
+    {
+        Play.ToRace(0);
+        Engine.SetAxis("Vertical", 1f);
+        Play.Wait(2f);
+        Engine.SetAxis("Horizontal", 1f);
+        Play.Wait(4.5f);
+        Engine.SetAxis("Horizontal", 0f);
+        Play.Wait(10f);
+        Assert.False(Play.Shown("gameOverScreen"));
+        Assert.Equal(1, Play.Get<playerPosition>().currentIndex);
     }
 
     [Fact]
