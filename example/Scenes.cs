@@ -299,9 +299,9 @@ public static class Scenes
                 reward1 = 500 + 100 * i,
                 reward2 = 300 + 100 * i,
                 reward3 = 150 + 100 * i,
-                startTime = 8f,
+                startTime = 12f,
                 timePerCP = 5.5f,
-                stars3Time = 16f,
+                stars3Time = 12.5f,
                 stars2Time = 10f
             };
         }

@@ -33,7 +33,7 @@ public class Rank_Manager : MonoBehaviour
 
     public void RewardedRescue()
     {
-        passedTime += theMM.allLevels[theMM.currentLevelIndex].timePerCP;
+        passedTime = theMM.allLevels[theMM.currentLevelIndex].startTime;
         StartTimer(true);
     }
 

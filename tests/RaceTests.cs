@@ -189,24 +189,27 @@ public class RaceTests
         Assert.Equal(200 + (rank < 4 ? 2 * int.Parse(reward) : 0), Play.Pref("PL_Money"));
     }
 
-    [Fact]
-    public void ACheckpointRaceWinsStarsByTheTimeLeft()
+    [Theory]
+    [InlineData(1, 9, "600")]
+    [InlineData(3, 10, "800")]
+    public void ACheckpointRaceAtFullThrottleFromGoWinsThreeStars(int level, int checkpoints, string reward)
     {
-        Play.ToRace(1);
+        Play.ToRace(level);
         Rank_Manager rm = Play.Get<Rank_Manager>();
-        Assert.InRange(rm.passedTime, 7.8f, 8f);
+        Assert.InRange(rm.passedTime, 11.8f, 12f);
         Engine.SetAxis("Vertical", 1f);
         Play.Wait(12f);
-        Assert.InRange(rm.passedTime, 5f, 13f);
+        Assert.InRange(rm.passedTime, 9f, 17f);
         Assert.Equal(2, Play.Get<Menu_Manager>().checkPointsPassed);
         Play.Wait(45f);
 
         Assert.True(Play.Shown("cpScreen1"));
+        Assert.Equal(checkpoints, Play.Get<Menu_Manager>().checkPointsPassed);
         Assert.Equal("Yes! You rode through all the checkpoints!", Play.Text("cpRemarkText"));
         Assert.Equal(((int)rm.passedTime) + "sec", Play.Text("cpExtraTimeText"));
-        Assert.Equal(1, Play.Pref("LV1_Stars"));
-        Assert.Equal("250", Play.Text("levelRewardText"));
-        Assert.Equal(1, Play.Pref("LV2_UL"));
+        Assert.Equal(3, Play.Pref("LV" + level + "_Stars"));
+        Assert.Equal(reward, Play.Text("levelRewardText"));
+        Assert.Equal(1, Play.Pref("LV" + (level + 1) + "_UL"));
     }
 
     [Theory]
@@ -228,7 +231,7 @@ public class RaceTests
     public void WhenTheClockRunsOutTheRescueScreenResumesOrEndsTheRace()
     {
         Play.ToRace(1);
-        Play.Wait(8f);
+        Play.Wait(12f);
         Assert.True(Play.Shown("RewardedSaveScreen"));
         Assert.Equal(0f, Time.timeScale);
         Assert.False(Player().activeControl);
@@ -238,10 +241,13 @@ public class RaceTests
         Assert.Equal(1f, Time.timeScale);
         Assert.True(Player().activeControl);
         Assert.Equal(0f, Player().speed);
-        Assert.InRange(Play.Get<Rank_Manager>().passedTime, 5.4f, 5.5f);
+        Assert.InRange(Play.Get<Rank_Manager>().passedTime, 11.9f, 12f);
+        Engine.SetAxis("Vertical", 1f);
+        Play.Wait(55f);
+        Assert.Equal("Yes! You rode through all the checkpoints!", Play.Text("cpRemarkText"));
 
-        Play.Wait(6f);
-        Assert.True(Play.Shown("RewardedSaveScreen"));
+        Play.ToRace(1);
+        Play.Wait(12f);
         Play.Click("Menu_Manager.EndGameRewarded");
         Assert.True(Play.Shown("gameOverScreen"));
         Assert.Equal("You were unable to finish the race in time.", Play.Text("cpRemarkText"));
