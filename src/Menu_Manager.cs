@@ -651,14 +651,14 @@ public class Menu_Manager : MonoBehaviour {
                 int rand = Random.Range(0, botNames.Count);
                 rank2Txt.text = "2. " + botNames[rand];
 
-                CalculatePlayerTimings(timing2Txt, myRM.passedTime - Random.Range(5, 20));
+                CalculatePlayerTimings(timing2Txt, myRM.passedTime - Random.Range(21, 30));
 
                 botNames.RemoveAt(rand);
 
                 rand = Random.Range(0, botNames.Count);
                 rank3Txt.text = "3. " + botNames[rand];
 
-                CalculatePlayerTimings(timing3Txt, myRM.passedTime - Random.Range(21, 30));
+                CalculatePlayerTimings(timing3Txt, myRM.passedTime - Random.Range(5, 20));
 
                 botNames.RemoveAt(rand);
 
@@ -1079,11 +1079,11 @@ public class Menu_Manager : MonoBehaviour {
 
         if (rm.passedTime < 10f)
         {
-            t.text = "00 : 0" + rm.passedTime.ToString().Substring(0, 1) + " : " + rm.passedTime.ToString().Substring(2, 2);
+            t.text = "00 : 0" + rm.passedTime.ToString("F2").Substring(0, 1) + " : " + rm.passedTime.ToString("F2").Substring(2, 2);
         }
         else if (rm.passedTime < 60f)
         {
-            t.text = "00 : " + rm.passedTime.ToString().Substring(0, 2) + " : " + rm.passedTime.ToString().Substring(3, 2);
+            t.text = "00 : " + rm.passedTime.ToString("F2").Substring(0, 2) + " : " + rm.passedTime.ToString("F2").Substring(3, 2);
         }
         else
         {//the player has passed a full minute
@@ -1097,22 +1097,22 @@ public class Menu_Manager : MonoBehaviour {
             {
                 if(checkLess < 10)
                 {
-                    t.text = "0" + checkMin.ToString() + " : 0" + checkLess.ToString() + " : " + (rm.passedTime % 1).ToString().Substring(2, 2);
+                    t.text = "0" + checkMin.ToString() + " : 0" + checkLess.ToString() + " : " + (rm.passedTime % 1).ToString("F2").Substring(2, 2);
                 }
                 else
                 {
-                    t.text = "0" + checkMin.ToString() + " : " + checkLess.ToString() + " : " + (rm.passedTime % 1).ToString().Substring(2, 2);
+                    t.text = "0" + checkMin.ToString() + " : " + checkLess.ToString() + " : " + (rm.passedTime % 1).ToString("F2").Substring(2, 2);
                 }
             }
             else
             {
                 if (checkLess < 10)
                 {
-                    t.text = checkMin.ToString() + " : 0" + checkLess.ToString() + " : " + (rm.passedTime % 1).ToString().Substring(2, 2);
+                    t.text = checkMin.ToString() + " : 0" + checkLess.ToString() + " : " + (rm.passedTime % 1).ToString("F2").Substring(2, 2);
                 }
                 else
                 {
-                    t.text = checkMin.ToString() + " : " + checkLess.ToString() + " : " + (rm.passedTime % 1).ToString().Substring(2, 2);
+                    t.text = checkMin.ToString() + " : " + checkLess.ToString() + " : " + (rm.passedTime % 1).ToString("F2").Substring(2, 2);
                 }
             }
         }
@@ -1126,11 +1126,11 @@ public class Menu_Manager : MonoBehaviour {
     {
         if (passedTime < 10f)
         {
-            t.text = "00 : 0" + passedTime.ToString().Substring(0, 1) + " : " + passedTime.ToString().Substring(2, 2);
+            t.text = "00 : 0" + passedTime.ToString("F2").Substring(0, 1) + " : " + passedTime.ToString("F2").Substring(2, 2);
         }
         else if (passedTime < 60f)
         {
-            t.text = "00 : " + passedTime.ToString().Substring(0, 2) + " : " + passedTime.ToString().Substring(3, 2);
+            t.text = "00 : " + passedTime.ToString("F2").Substring(0, 2) + " : " + passedTime.ToString("F2").Substring(3, 2);
         }
         else
         {//the player has passed a full minute
@@ -1142,22 +1142,22 @@ public class Menu_Manager : MonoBehaviour {
             {
                 if (checkLess < 10)
                 {
-                    t.text = "0" + checkMin.ToString() + " : 0" + checkLess.ToString() + " : " + (passedTime % 1).ToString().Substring(2, 2);
+                    t.text = "0" + checkMin.ToString() + " : 0" + checkLess.ToString() + " : " + (passedTime % 1).ToString("F2").Substring(2, 2);
                 }
                 else
                 {
-                    t.text = "0" + checkMin.ToString() + " : " + checkLess.ToString() + " : " + (passedTime % 1).ToString().Substring(2, 2);
+                    t.text = "0" + checkMin.ToString() + " : " + checkLess.ToString() + " : " + (passedTime % 1).ToString("F2").Substring(2, 2);
                 }
             }
             else
             {
                 if (checkLess < 10)
                 {
-                    t.text = checkMin.ToString() + " : 0" + checkLess.ToString() + " : " + (passedTime % 1).ToString().Substring(2, 2);
+                    t.text = checkMin.ToString() + " : 0" + checkLess.ToString() + " : " + (passedTime % 1).ToString("F2").Substring(2, 2);
                 }
                 else
                 {
-                    t.text = checkMin.ToString() + " : " + checkLess.ToString() + " : " + (passedTime % 1).ToString().Substring(2, 2);
+                    t.text = checkMin.ToString() + " : " + checkLess.ToString() + " : " + (passedTime % 1).ToString("F2").Substring(2, 2);
                 }
             }
         }

@@ -171,13 +171,16 @@ public class RaceTests
         Rank_Manager rm = Play.Get<Rank_Manager>();
         rm.StartTimer(false);
         rm.lastPlayerRank = rank;
-        rm.passedTime = 62.25f;
+        rm.passedTime = 62.5f;
         Player().GetComponent<Player_Bonuses>().totalmsTime = 100f;
         Play.Get<Menu_Manager>().ShowGameOverScreen();
 
         Assert.Equal(extension, Play.Text("positionExtensionText"));
         Assert.Equal(rank + ". YOU", Play.Text("rank" + rank + "Txt"));
-        Assert.Equal("01 : 02 : 25", Play.Text("timing" + rank + "Txt"));
+        Assert.Equal("01 : 02 : 50", Play.Text("timing" + rank + "Txt"));
+        string[] times = Enumerable.Range(1, 4).Select(i => Play.Text("timing" + i + "Txt")).ToArray();
+        Assert.All(times, t => Assert.Matches(@"^\d\d : \d\d : \d0$", t));
+        Assert.Equal(times.OrderBy(t => t), times);
         Assert.Equal(reward, Play.Text("levelRewardText"));
         Assert.Equal(reward, Play.Text("bonusRewardText"));
         Assert.Equal(stars, Play.Pref("LV0_Stars"));
