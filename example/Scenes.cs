@@ -45,13 +45,15 @@ public static class Scenes
     }
 
     /// <summary>
-    /// Gives each unset UI field of target a blank object named after the field, under parent.
+    /// Gives each unset UI field of target (or only those whose names start with one of prefixes)
+    /// a blank object named after the field, under parent.
     /// </summary>
-    static void Blanks(object target, Transform parent)
+    static void Blanks(object target, Transform parent, params string[] prefixes)
     {
         foreach (FieldInfo f in target.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
         {
             if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+            if (prefixes.Length > 0 && !prefixes.Any(f.Name.StartsWith)) continue;
             object value = f.GetValue(target);
             Type t = f.FieldType;
             if (value == null && t == typeof(GameObject)) value = Make(f.Name, parent);
@@ -117,8 +119,10 @@ public static class Scenes
         mmm.PP_Sound = "Last_SND";
         mmm.PP_Controls = "Last_CTRL";
         mmm.onColor = Color.green;
-        mmm.musicBTN = Toggle("musicBTN", canvas);
-        mmm.soundBTN = Toggle("soundBTN", canvas);
+        Blanks(mmm, canvas, "settingsDialogue");
+        mmm.musicBTN = Toggle("musicBTN", mmm.settingsDialogue.transform);
+        mmm.soundBTN = Toggle("soundBTN", mmm.settingsDialogue.transform);
+        Blanks(mmm, mmm.settingsDialogue.transform, "controlsButton");
         mmm.garageOBJ = Inactive("Garage", canvas);
         mmm.garageAnime = gm.garageAnime = mmm.garageOBJ.AddComponent<Animator>();
         Blanks(mmm, canvas);
@@ -159,6 +163,14 @@ public static class Scenes
         gm.theCam = cam;
         gm.characterSelectionCamPos = Point("CharacterSelectionCamPos", null, new Vector3(3, 1.5f, -3), new Vector3(10, -45, 0));
         gm.levelSelectionInterface = Inactive("levelSelectionInterface", canvas);
+        gm.bikeTexts = new Garage_Manager.bikeStats();
+        Blanks(gm, mmm.garageOBJ.transform, "garageUI", "updateUI", "purchaseWindow");
+        Blanks(gm, gm.garageUI.transform, "lockIMG", "buyBTN", "freeTrialWindow", "upgradeStatsHud");
+        Blanks(gm.bikeTexts, gm.garageUI.transform, "bikeNameHeading", "bikeCostText");
+        Blanks(gm.bikeTexts, gm.upgradeStatsHud.transform);
+        Blanks(gm, gm.updateUI.transform, "upadteUIText");
+        Blanks(gm, gm.purchaseWindow.transform, "purchaseText");
+        Blanks(gm, gm.buyBTN.transform, "riderPriceText");
         Blanks(gm, mmm.garageOBJ.transform);
 
         lm.levelDetails = new Level_Manager.levelPlayerPrefs[4];
@@ -178,7 +190,10 @@ public static class Scenes
             };
             lm.levelDetails[i].levelNum.text = (i + 1).ToString();
         }
+        lm.levelDetails[0].lockImage.gameObject.SetActive(false);
         lm.allTips = new string[] { "Tip: brake before the sharp turns.", "Tip: riding at top speed earns a bonus.", "Tip: every checkpoint adds time to the clock." };
+        Blanks(lm, gm.levelSelectionInterface.transform, "loadingScreen");
+        Blanks(lm, lm.loadingScreen.transform, "loadingTipTxt", "loadingBar");
         Blanks(lm, gm.levelSelectionInterface.transform);
 
         Check_Achievements ca = Add<Check_Achievements>("Achievements");
@@ -200,6 +215,8 @@ public static class Scenes
         iap.moneyPlayerPref = "PL_Money";
         iap.som = som;
         som.offerWindow = Make("offerWindow", canvas);
+        iap.purchaseSuccessfulPrompt = Inactive("purchaseSuccessfulPrompt", canvas);
+        Blanks(iap, iap.purchaseSuccessfulPrompt.transform, "purchasePromptContents");
         Blanks(iap, mmm.iapDialogue.transform);
     }
 
@@ -238,6 +255,14 @@ public static class Scenes
         Transform countDown = Make("CountDown", canvas, typeof(RectTransform)).transform;
         mm.countDownText = Add<Text>("countDownText", countDown);
         mm.typeOfRaceText = Add<Text>("typeOfRaceText", countDown);
+        Blanks(mm, canvas, "gameOverScreen", "bikeUI");
+        mm.pauseUI = Inactive("pauseUI", canvas);
+        Blanks(mm, mm.gameOverScreen.transform, "raceScreen1", "cpScreen1", "screen2Circle", "levelRewardText", "bonusRewardText", "totalText", "victoryText", "star", "next", "RetryBTN", "transitionAnimation", "rewardAdsDoubleBTN");
+        Blanks(mm, mm.raceScreen1.transform, "racePositionScr1Text", "rank", "timing");
+        Blanks(mm, mm.cpScreen1.transform, "cp");
+        Blanks(mm, mm.screen2Circle.transform, "position");
+        Blanks(mm, mm.pauseUI.transform, "soundStatusText", "tchImage", "tiltImage");
+        Blanks(mm, mm.bikeUI.transform, "noTiltControls", "raceBTN", "brakeBTN");
         Blanks(mm, canvas);
 
         mm.playerBikes = new BikeControl[BikeNames.Length];

@@ -41,8 +41,10 @@ public class GarageTests
     {
         ToGarage(5000);
         Play.Click("Garage_Manager.DisplayNextBike");
+        Assert.False(Play.Shown("purchaseText"));
         Play.Click("Garage_Manager.BuyBike");
         Assert.Equal("Would you like to buy Harley for 4000$ ?", Play.Text("purchaseText"));
+        Assert.True(Play.Shown("purchaseText"));
         Play.Click("Garage_Manager.ConfirmBuying");
         Assert.Equal(1000, Play.Pref("PL_Money"));
         Assert.Equal(1, Play.Pref("UL_Harley"));
@@ -83,7 +85,7 @@ public class GarageTests
         Assert.Equal(9500, Play.Pref("PL_Money"));
         Assert.Equal(1, Play.Pref("BR_Scout"));
         Assert.Equal("$1000", Play.Text("bikeBrakesText"));
-        Assert.False(Play.Shown("updateUI"));
+        Assert.False(Play.Shown("upadteUIText"));
     }
 
     [Fact]

@@ -31,6 +31,11 @@ public class LevelTests
     public void ApplyLevelShowsTheLoadingScreenAndLoadsTheRaceButNotALockedLevel()
     {
         Play.Start();
+        Play.Click("Main_Menu_Manger.Play");
+        Play.Click("Garage_Manager.GoNextToCharacterSelection");
+        Play.Click("Garage_Manager.GoNextToCharacterSelection");
+        Assert.False(Play.Get<Level_Manager>().levelDetails[0].lockImage.gameObject.activeInHierarchy);
+        Assert.False(Play.Shown("loadingTipTxt") || Play.Shown("loadingBar"));
         Play.Click("Level_Manager.ApplyLevel", 1);
         Assert.False(Play.Shown("loadingScreen"));
 

@@ -61,7 +61,7 @@ static class Play
 
     public static bool Shown(string name)
     {
-        return Obj(name).activeSelf;
+        return Obj(name).activeInHierarchy;
     }
 
     public static string Text(string name)

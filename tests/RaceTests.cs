@@ -47,6 +47,8 @@ public class RaceTests
         Assert.All(Rivals(), r => Assert.True(r.startRacing));
         Assert.Equal(Player().transform, Play.Get<BikeCamera>().target);
         Assert.True(Play.Shown("bikeUI"));
+        Play.Wait(0.5f);
+        Assert.Equal(new[] { "bikeUI" }, Play.Obj("Canvas").transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name));
     }
 
     [Fact]
@@ -138,7 +140,7 @@ public class RaceTests
         Engine.SetAxis("Vertical", 1f);
         Play.Wait(55f);
 
-        Assert.True(Play.Shown("gameOverScreen") && Play.Shown("raceScreen1"));
+        Assert.True(Play.Shown("gameOverScreen") && Play.Shown("raceScreen1") && !Play.Shown("cpScreen1"));
         Assert.Equal("1", Play.Text("positionText"));
         Assert.Equal("st", Play.Text("positionExtensionText"));
         Assert.Equal("1. YOU", Play.Text("rank1Txt"));
@@ -206,7 +208,7 @@ public class RaceTests
         Assert.Equal(2, Play.Get<Menu_Manager>().checkPointsPassed);
         Play.Wait(45f);
 
-        Assert.True(Play.Shown("cpScreen1"));
+        Assert.True(Play.Shown("cpScreen1") && !Play.Shown("raceScreen1"));
         Assert.Equal(checkpoints, Play.Get<Menu_Manager>().checkPointsPassed);
         Assert.Equal("Yes! You rode through all the checkpoints!", Play.Text("cpRemarkText"));
         Assert.Equal(((int)rm.passedTime) + "sec", Play.Text("cpExtraTimeText"));
@@ -291,6 +293,7 @@ public class RaceTests
     public void PauseSlowsTimeToAStopGreysBlursAndMutes()
     {
         Play.ToRace(0);
+        Assert.False(Play.Shown("pauseUI"));
         Play.Click("Menu_Manager.PauseGame", true);
         Play.Wait(5f);
         Assert.True(Time.timeScale < 0.001f);
@@ -300,6 +303,7 @@ public class RaceTests
         Assert.False(Play.Shown("bikeUI"));
 
         Play.Click("Menu_Manager.PauseGame", false);
+        Assert.False(Play.Shown("pauseUI"));
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(1f, AudioListener.volume);
         Assert.False(Play.Get<BlurOptimized>().enabled);

@@ -43,6 +43,7 @@ public class ShopTests
     public void ACompletedPurchasePaysItsPackAndTheOfferUnlocksItsBikeAndEndsAds()
     {
         Play.Start();
+        Assert.False(Play.Shown("purchaseSuccessfulPrompt"));
         int[] coins = { 5000, 15000, 20000, 30000, 45000 };
         string[] packs = { "pack1_standard", "pack2_touring", "pack3_sports", "pack4_cruiser", "pack5_luxury" };
         for (int i = 0; i < packs.Length; i++)
