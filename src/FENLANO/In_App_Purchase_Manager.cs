@@ -51,7 +51,6 @@ namespace FENLANO
 			product3PriceText.text = GetLocalizedPrice ("pack3_sports");
 			product4PriceText.text = GetLocalizedPrice ("pack4_cruiser");
 			product5PriceText.text = GetLocalizedPrice ("pack5_luxury");
-			product5PriceText.text = GetLocalizedPrice ("specialoffer_1");
         }
 
 
