@@ -106,7 +106,8 @@ public static class Program
             if (!child.gameObject.activeSelf)
                 continue;
             Text text = child.GetComponent<Text>();
-            Console.WriteLine(new string(' ', 2 * depth + 2) + child.name + (text != null ? ": " + text.text : ""));
+            Button button = child.GetComponent<Button>();
+            Console.WriteLine(new string(' ', 2 * depth + 2) + child.name + (text != null ? ": " + text.text : "") + (button != null && !button.interactable ? " (not interactable)" : ""));
             Show(child, depth + 1);
         }
     }

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using FENLANO;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 using UnityStandardAssets.Utility;
@@ -23,6 +24,10 @@ public static class Scenes
         Engine.RegisterScene("Main_Menu", MainMenu);
         Engine.RegisterScene("Main_Game", MainGame);
         Engine.RegisterScene("Bike_Switch", BikeSwitchScene);
+        string[] products = { "pack1_standard", "pack2_touring", "pack3_sports", "pack4_cruiser", "pack5_luxury", "specialoffer_1" };
+        decimal[] prices = { 0.99m, 1.99m, 2.99m, 3.99m, 4.99m, 3.99m };
+        for (int i = 0; i < products.Length; i++)
+            UnityPurchasing.catalog[products[i]] = prices[i];
     }
 
     static GameObject Make(string name, Transform parent = null, params Type[] types)
@@ -236,7 +241,7 @@ public static class Scenes
         }
         SpeedNode(path, 3, Node_Speed_Info.typeOfSpeed.Increase, 0);
         SpeedNode(path, 6, Node_Speed_Info.typeOfSpeed.Decrease, 0.5f);
-        SpeedNode(path, 5, Node_Speed_Info.typeOfSpeed.ReverseDec, 0.5f);
+        SpeedNode(path, 7, Node_Speed_Info.typeOfSpeed.ReverseDec, 0.5f);
         GizmoObject finish = Add<GizmoObject>("Finish_Gizmo");
         finish.transform.position = new Vector3(0, 2, length);
 
@@ -311,7 +316,7 @@ public static class Scenes
             bool reverse = i >= 2;
             GameObject obstacles = Make("Obstacles_" + i);
             BoxCollider box = Add<BoxCollider>("Barrier_" + i, obstacles.transform);
-            box.transform.position = new Vector3(reverse ? -4 : 4, 0, (2 + i) * NodeSpacing + NodeSpacing / 2);
+            box.transform.position = new Vector3(i == 2 ? 0 : reverse ? -4 : 4, 0, (2 + i) * NodeSpacing + NodeSpacing / 2);
             box.center = new Vector3(0, 1, 0);
             box.size = new Vector3(2, 2, 2);
             mm.allLevels[i] = new Menu_Manager.levels
@@ -366,6 +371,9 @@ public static class Scenes
         BoxCollider road = Add<BoxCollider>("Road");
         road.size = new Vector3(100, 1, 100);
         road.center = new Vector3(0, -0.5f, 0);
+        BoxCollider wall = Add<BoxCollider>("Wall");
+        wall.center = new Vector3(5, 1, 20);
+        wall.size = new Vector3(30, 2, 1);
 
         BikeSwitch bs = Add<BikeSwitch>("BikeSwitch");
         GameObject cam = Make("Camera", null, typeof(Camera), typeof(BikeCamera));

@@ -36,6 +36,7 @@ public class BikeControl : MonoBehaviour
     public float turnSpeed = 45f;
 
     private float fallSpeed;
+    private bool blocked;
 
     void Update()
     {
@@ -68,11 +69,17 @@ public class BikeControl : MonoBehaviour
         RaycastHit hit;
         if (speed > 0 && Physics.Raycast(transform.position + Vector3.up * 0.5f, move, out hit, move.magnitude + 0.5f))
         {
-            Debug.Log(name + " crashed into " + hit.transform.name);
+            if (!blocked)
+            {
+                Debug.Log(name + " crashed into " + hit.transform.name);
+            }
+            blocked = true;
+            transform.position += move.normalized * (hit.distance - 0.5f);
             speed = 0;
             crashedOnce = true;
             return;
         }
+        blocked = false;
         transform.position += move;
 
         // A ray from above the wheels keeps the bike on the road; with nothing below it falls.

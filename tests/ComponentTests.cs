@@ -16,6 +16,14 @@ public class ComponentTests
         Assert.Same(b.bikeSetting.bikerMan, cam.BikerMan);
         Assert.True(b.activeControl);
         Assert.False(Play.Obj("Bike_A").GetComponent<BikeControl>().activeControl || Play.Obj("Bike_C").GetComponent<BikeControl>().activeControl);
+
+        Play.Click("Change_Bikes.ChangeBike", 1);
+        Engine.SetAxis("Vertical", 1f);
+        Play.Wait(3f);
+        Play.Click("BikeSwitch.CurrentBikeActive", 2);
+        Play.Click("Change_Bikes.ChangeBike", 2);
+        Play.Wait(3f);
+        Assert.Equal(new[] { "Bike_B crashed into Wall", "Bike_C crashed into Wall" }, Engine.log.Where(l => l.Contains("crashed")));
     }
 
     [Fact]
@@ -67,7 +75,7 @@ public class ComponentTests
         Assert.Equal(10, Gizmos.drawn.Count(d => d.kind == "Line"));
         Color[] spheres = Gizmos.drawn.Where(d => d.kind == "WireSphere").Select(d => d.color).ToArray();
         Assert.Equal(Color.green, spheres[2]);
-        Assert.Equal(new Color(0.5f, 0.5f, 0.5f), spheres[4]);
+        Assert.Equal(new Color(0.5f, 0.5f, 0.5f), spheres[6]);
         Assert.Equal(Color.white, spheres[0]);
 
         GizmoObject g = Play.Get<GizmoObject>();

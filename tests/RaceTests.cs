@@ -83,7 +83,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void RivalsRideTheReverseTrackToTheEnd()
+    public void RivalsRideTheReverseTrackToTheEndAndAreResetPastTheObstacle()
     {
         Play.Start("Main_Game");
         Play.Click("Menu_Manager.ChooseLevel", 2);
@@ -91,8 +91,11 @@ public class RaceTests
         Assert.Equal(3, rivals.Length);
         Assert.All(rivals, r => Assert.Equal(1500f, r.transform.position.z));
 
-        Play.Wait(80f);
+        Play.Wait(100f);
 
+        Assert.True(Play.Logged("Rival_1 crashed into Barrier_2"));
+        Assert.True(Play.Logged("We resetted AI coz it was stuck at a point too long!"));
+        Assert.True(Play.Logged("Had to increase the current index coz AI was getting spawned again and again at the same point"));
         Assert.All(rivals, r => Assert.True(r.completedRace));
         Assert.All(rivals, r => Assert.True(r.transform.position.z < 150f));
         Assert.False(Play.Logged("Error"));
@@ -107,7 +110,7 @@ public class RaceTests
             Play.Click("Menu_Manager.ChooseLevel", level);
             foreach (AI_Movement r in Rivals())
                 r.enablePositionLogging = true;
-            Play.Wait(80f);
+            Play.Wait(100f);
             Assert.Equal(level == 0 ? 3 : 0, Engine.log.Count(l => l == "Speed Boosted!"));
             Assert.Equal(3, Engine.log.Count(l => l == "Break applied for 0.5s"));
             Assert.True(Play.Logged(level == 0 ? "Reached point Node_9" : "Reached point Node_1"));
@@ -115,22 +118,16 @@ public class RaceTests
     }
 
     [Fact]
-    public void ARivalIsResetWhenStuckOrFallen()
+    public void ARivalIsResetWhenFallen()
     {
         Play.Start("Main_Game");
         Play.Click("Menu_Manager.ChooseLevel", 0);
-        AI_Movement rival = Rivals()[0];
-        rival.GetComponent<BikeControl>().bikeSetting.bikePower = 0f;
-        Play.Wait(10f);
-        Assert.True(Play.Logged("We resetted AI coz it was stuck at a point too long!"));
-        Assert.True(Play.Logged("Had to increase the current index coz AI was getting spawned again and again at the same point"));
-
-        AI_Movement other = Rivals()[1];
-        Engine.log.Clear();
-        other.transform.position += new Vector3(0, -20, 0);
+        Play.Wait(5f);
+        AI_Movement rival = Rivals()[1];
+        rival.transform.position += new Vector3(0, -20, 0);
         Engine.Frame();
         Assert.True(Play.Logged("We resetted AI"));
-        Assert.True(other.transform.position.y >= 0f);
+        Assert.True(rival.transform.position.y >= 0f);
     }
 
     [Fact]

@@ -11,8 +11,9 @@ public class ShopTests
     public void TheStorePricesThePacksAnswersUnpaidAndRestoresOnlyOnApple()
     {
         Play.Start();
+        Play.Click("Main_Menu_Manger.ShowIAP", true);
         foreach (int i in Enumerable.Range(1, 5))
-            Assert.Equal("0", Play.Text("product" + i + "PriceText"));
+            Assert.Equal((i - 0.01m).ToString(), Play.Text("product" + i + "PriceText"));
 
         Play.Click("In_App_Purchase_Manager.BuyProductID", "pack1_standard");
         Assert.True(Play.Logged("OnPurchaseFailed: FAIL. Product: 'pack1_standard', PurchaseFailureReason: PaymentDeclined"));

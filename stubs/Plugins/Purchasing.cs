@@ -1,5 +1,6 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing), the billing service: it sells nothing. The store
-// answers every purchase unpaid; only a test's own call (CompletePurchase) completes one.
+// prices its products from the catalog the host gives it, and answers every purchase unpaid; only a
+// test's own call (CompletePurchase) completes one.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -87,9 +88,12 @@ namespace UnityEngine.Purchasing
     public static class UnityPurchasing
     {
         static Store store;
+        public static readonly Dictionary<string, decimal> catalog = new Dictionary<string, decimal>();
 
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
+            foreach (Product p in builder.products.all)
+                catalog.TryGetValue(p.definition.id, out p.metadata.localizedPrice);
             store = new Store { listener = listener, products = builder.products };
             listener.OnInitialized(store, store);
         }
