@@ -323,7 +323,7 @@ public static class Scenes
             {
                 name = names[i],
                 startPoint = reverse ? NodeCount - 1 : 0,
-                endPoint = reverse ? 1 : NodeCount - 1,
+                endPoint = reverse ? 0 : NodeCount - 1,
                 obstacles = obstacles,
                 opponents = rivals,
                 reward1 = 500 + 100 * i,

@@ -304,7 +304,7 @@ public class AI_Movement : MonoBehaviour
         }
         else if (reverseRace)
         {
-            if (currentIndex >= endIndex)
+            if (currentIndex > endIndex)
             {
                 ManageSpeed();
 
@@ -494,15 +494,14 @@ public class AI_Movement : MonoBehaviour
         gameObject.SetActive(false);
         if (!reverseRace)
         {
-            // Needs currentIndex of at least 1 going forward, and a node above currentIndex in
-            // reverse.
+            // Needs currentIndex of at least 1 in either direction.
             transform.position = myPath.nodes[currentIndex - 1].position + new Vector3(0, 1, 0);
             transform.LookAt(myPath.nodes[currentIndex].position);
         }
         else if (reverseRace)
         {
-            transform.position = myPath.nodes[currentIndex + 1].position + new Vector3(0, 1, 0);
-            transform.LookAt(myPath.nodes[currentIndex].position);
+            transform.position = myPath.nodes[currentIndex].position + new Vector3(0, 1, 0);
+            transform.LookAt(myPath.nodes[currentIndex - 1].position);
         }
         speed = 1;
         gameObject.SetActive(true);

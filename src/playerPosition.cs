@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Follows the player's bike along myPath from startIndex to endIndex: each node reached is a
-/// checkpoint in a checkpoint race, and the node before endIndex, where AI_Movement completes,
-/// finishes the race.
+/// checkpoint in a checkpoint race, and the node where AI_Movement completes, the one before
+/// endIndex going forward and endIndex itself in reverse, finishes the race.
 /// </summary>
 public class playerPosition : MonoBehaviour
 {
@@ -46,7 +46,7 @@ public class playerPosition : MonoBehaviour
                 theMM.checkPointsPassed++;
             }
 
-            if (currentIndex == endIndex - 1)
+            if (currentIndex == (direction > 0 ? endIndex - 1 : endIndex))
             {
                 FinishRace();
             }

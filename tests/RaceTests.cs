@@ -117,17 +117,21 @@ public class RaceTests
         }
     }
 
-    [Fact]
-    public void ARivalIsResetWhenFallen()
+    [Theory]
+    [InlineData(0, 0f)]
+    [InlineData(2, 1500f)]
+    public void ARivalIsResetWhenFallenOnTheNodeBeforeItsTarget(int level, float startZ)
     {
         Play.Start("Main_Game");
-        Play.Click("Menu_Manager.ChooseLevel", 0);
+        Play.Click("Menu_Manager.ChooseLevel", level);
         Play.Wait(5f);
         AI_Movement rival = Rivals()[1];
         rival.transform.position += new Vector3(0, -20, 0);
         Engine.Frame();
         Assert.True(Play.Logged("We resetted AI"));
-        Assert.True(rival.transform.position.y >= 0f);
+        Assert.False(Play.Logged("Error"));
+        Assert.True(rival.gameObject.activeSelf);
+        Assert.Equal(new Vector3(0, 1, startZ), rival.transform.position);
     }
 
     [Fact]
