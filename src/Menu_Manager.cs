@@ -404,10 +404,10 @@ public class Menu_Manager : MonoBehaviour {
         int levelReward = 0;//level reward
 
         //PlayerPrefs save for Stars
-        string theKeyStar = "LV" + theDB.levelChoice.ToString() + "_Stars";
+        string theKeyStar = "LV" + currentLevelIndex.ToString() + "_Stars";
 
         //Player Prefs save for time
-        string theKeyTime = "LV" + theDB.levelChoice.ToString() + "_BT";
+        string theKeyTime = "LV" + currentLevelIndex.ToString() + "_BT";
 
         // A stored 0 means no best time yet, so the first finish always saves. After that, only a
         // smaller time replaces it.
@@ -764,7 +764,7 @@ public class Menu_Manager : MonoBehaviour {
             }
 
             //Unlock the next level
-            string theKeyLL = "LV" + (theDB.levelChoice + 1).ToString() + "_UL";
+            string theKeyLL = "LV" + (currentLevelIndex + 1).ToString() + "_UL";
             PlayerPrefs.SetInt(theKeyLL, 1);
         }
     }
@@ -953,8 +953,9 @@ public class Menu_Manager : MonoBehaviour {
 
     public void PlayNextRace()
     {
-        // The next track is chosen by index and the race scene is reloaded to set it up.
-        theDB.levelChoice++;
+        // The next track is chosen by index, the first after the last, and the race scene is
+        // reloaded to set it up.
+        theDB.levelChoice = (theDB.levelChoice + 1) % allLevels.Length;
         Replay();
     }
 

@@ -134,10 +134,22 @@ public class RaceTests
         Assert.Equal(new Vector3(0, 1, startZ), rival.transform.position);
     }
 
-    [Fact]
-    public void ASprintWinIsScoredSavedAndPaid()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void ASprintWinIsScoredSavedAndPaid(bool fromTheMenu)
     {
-        Play.ToRace(0);
+        if (fromTheMenu)
+        {
+            Play.ToRace(0);
+        }
+        else
+        {
+            Play.Start("Main_Game");
+            Play.Click("Menu_Manager.ChooseLevel", 0);
+            Play.Wait(3.2f);
+        }
+        int money = Play.Pref("PL_Money");
         Engine.SetAxis("Vertical", 1f);
         Play.Wait(55f);
 
@@ -150,7 +162,7 @@ public class RaceTests
         Assert.Equal("500", Play.Text("levelRewardText"));
         int total = int.Parse(Play.Text("totalText"));
         Assert.True(total > 500);
-        Assert.Equal(200 + total, Play.Pref("PL_Money"));
+        Assert.Equal(money + total, Play.Pref("PL_Money"));
         Assert.Equal(3, Play.Pref("LV0_Stars"));
         Assert.InRange(PlayerPrefs.GetFloat("LV0_BT"), 40f, 45f);
         Assert.Equal(1, Play.Pref("LV1_UL") & Play.Pref("PL_GSG") & Play.Pref("PL_SC"));
@@ -341,6 +353,12 @@ public class RaceTests
         Play.Click("Menu_Manager.Home");
         Assert.True(Play.Logged("Interstitial ad shown: interstitial_play"));
         Assert.NotNull(Play.Get<Main_Menu_Manger>());
+        Play.ToRace(3);
+        Play.Get<Menu_Manager>().ShowGameOverScreen();
+        Play.Click("Menu_Manager.PlayNextRace");
+        Play.Wait(0.1f);
+        Assert.Equal(0, Play.Get<Menu_Manager>().currentLevelIndex);
+        Assert.StartsWith("Sprint Race", Play.Text("typeOfRaceText"));
     }
 
     [Fact]
