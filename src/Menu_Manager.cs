@@ -409,9 +409,10 @@ public class Menu_Manager : MonoBehaviour {
         //Player Prefs save for time
         string theKeyTime = "LV" + currentLevelIndex.ToString() + "_BT";
 
-        // A stored 0 means no best time yet, so the first finish always saves. After that, only a
-        // smaller time replaces it.
-        if (PlayerPrefs.GetFloat(theKeyTime) > myRM.passedTime || PlayerPrefs.GetFloat(theKeyTime) == 0)
+        // A stored 0 means no best time yet, so the first sprint finish always saves. After that,
+        // only a smaller time replaces it. In a checkpoint race passedTime is the time left, so
+        // only a larger one replaces it, and a race lost at 0 saves nothing.
+        if (checkPointRace ? myRM.passedTime > PlayerPrefs.GetFloat(theKeyTime) : PlayerPrefs.GetFloat(theKeyTime) > myRM.passedTime || PlayerPrefs.GetFloat(theKeyTime) == 0)
         {
             PlayerPrefs.SetFloat(theKeyTime, myRM.passedTime);
         }
@@ -454,9 +455,11 @@ public class Menu_Manager : MonoBehaviour {
                 }
 
                 hasWon = true;
-                // Unlike the sprint branch, this overwrites the saved stars even when they are
-                // fewer than before.
-                PlayerPrefs.SetInt(theKeyStar, innerStarGain);
+                // As in the sprint branch, saved stars are only ever raised.
+                if (PlayerPrefs.GetInt(theKeyStar) < innerStarGain)
+                {
+                    PlayerPrefs.SetInt(theKeyStar, innerStarGain);
+                }
 
                 
             }

@@ -233,14 +233,17 @@ public class RaceTests
     [Theory]
     [InlineData(5f, 1, "250")]
     [InlineData(16f, 3, "600")]
-    public void CheckpointStarsFollowTheStarTimes(float timeLeft, int stars, string reward)
+    public void CheckpointStarsFollowTheStarTimesAndOnlyRaiseTheSavedStarsAndTime(float timeLeft, int stars, string reward)
     {
         Play.ToRace(1);
+        PlayerPrefs.SetInt("LV1_Stars", 2);
+        PlayerPrefs.SetFloat("LV1_BT", 10f);
         Rank_Manager rm = Play.Get<Rank_Manager>();
         rm.StartTimer(false);
         rm.passedTime = timeLeft;
         Play.Get<Menu_Manager>().ShowGameOverScreen();
-        Assert.Equal(stars, Play.Pref("LV1_Stars"));
+        Assert.Equal(System.Math.Max(2, stars), Play.Pref("LV1_Stars"));
+        Assert.Equal(System.Math.Max(10f, timeLeft), PlayerPrefs.GetFloat("LV1_BT"));
         Assert.Equal(reward, Play.Text("levelRewardText"));
         Assert.Equal("starComplete", Play.Obj("star" + stars).GetComponent<Image>().sprite.name);
     }
@@ -265,12 +268,14 @@ public class RaceTests
         Assert.Equal("Yes! You rode through all the checkpoints!", Play.Text("cpRemarkText"));
 
         Play.ToRace(1);
+        PlayerPrefs.SetFloat("LV1_BT", 5f);
         Play.Wait(12f);
         Play.Click("Menu_Manager.EndGameRewarded");
         Assert.True(Play.Shown("gameOverScreen"));
         Assert.Equal("You were unable to finish the race in time.", Play.Text("cpRemarkText"));
         Assert.Equal("YOU LOST!", Play.Text("victoryText"));
         Assert.Equal(0, Play.Pref("LV1_Stars"));
+        Assert.Equal(5f, PlayerPrefs.GetFloat("LV1_BT"));
     }
 
     [Fact]
