@@ -65,15 +65,21 @@ public class Check_Achievements : MonoBehaviour
 
 	private Sprite _myImage;
 
-	private void Start()
+	private IEnumerator Start()
 	{
 		PlayGamesClientConfiguration configuration = new PlayGamesClientConfiguration.Builder().Build();
 		PlayGamesPlatform.InitializeInstance(configuration);
 		PlayGamesPlatform.Activate();
-		// Authentication completes asynchronously, so the checks below may run before the user is
-		// signed in.
+		// Authentication completes asynchronously, so the picture and the checks below wait for its
+		// answer.
+		bool signInAnswered = false;
 		Social.localUser.Authenticate(delegate(bool success)
 		{
+			signInAnswered = true;
+			if (!success)
+			{
+				return;
+			}
 			Text[] array = profileName;
 			foreach (Text text in array)
 			{
@@ -93,8 +99,12 @@ public class Check_Achievements : MonoBehaviour
 				text2.text = "GUEST";
 			}
 		}
-		// Started right after the sign-in request, so the picture loads only if the user is
-		// already authenticated at this point.
+		while (!signInAnswered)
+		{
+			yield return null;
+		}
+		// Started once sign-in has answered, so the picture loads only if the user is
+		// authenticated.
 		StartCoroutine(DownloadIMG());
 		// Each achievement is reported only when its PlayerPrefs flag equals exactly 1 and the
 		// user is signed in; 100 marks it as fully unlocked.

@@ -44,6 +44,7 @@ public class ServiceTests
         PlayGamesPlatform.localPlayerName = "Rider";
         Play.Load();
         Assert.Equal("Rider", Play.Text("ProfileName"));
+        Engine.Frame();
         Assert.Equal(new[] { "ACHIEVEMENT_ID_GET_SET_GO", "ACHIEVEMENT_ID_BIKE_KEEPER" }, PlayGamesPlatform.reported);
         Engine.Frame();
         Assert.NotNull(Play.Obj("ProfilePic").GetComponent<Image>().sprite);

@@ -1,6 +1,7 @@
 // Stand-in for the Google Play Games plug-in (a sign-in and achievements service) and the native
-// library behind it. Nobody is signed in unless a test or the start names a local player
-// (localPlayerName); then sign-in succeeds with that name and each achievement report is recorded.
+// library behind it. Sign-in answers at the end of the frame that asks for it. Nobody is signed in
+// unless a test or the start names a local player (localPlayerName); then sign-in succeeds with that
+// name and each achievement report is recorded.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -41,8 +42,11 @@ namespace GooglePlayGames
 
         public void Authenticate(Action<bool> callback)
         {
-            signedIn = !string.IsNullOrEmpty(localPlayerName);
-            callback(signedIn);
+            Engine.answers.Add(() =>
+            {
+                signedIn = !string.IsNullOrEmpty(localPlayerName);
+                callback(signedIn);
+            });
         }
 
         public void ReportProgress(string achievementID, double progress, Action<bool> callback)

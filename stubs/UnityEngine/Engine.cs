@@ -19,6 +19,7 @@ namespace UnityEngine
         internal static HashSet<KeyCode> pressed = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         internal static string pendingScene;
         internal static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
+        internal static readonly List<Action> answers = new List<Action>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         static bool loading;
@@ -64,6 +65,11 @@ namespace UnityEngine
                 if (b.live) Call(b, "LateUpdate");
             down = new HashSet<KeyCode>();
             FlushDestroyed();
+            foreach (Action answer in answers.ToArray())
+            {
+                answers.Remove(answer);
+                answer();
+            }
             foreach (AsyncOperation op in loads.ToArray())
             {
                 op.progress = Mathf.Min(0.9f, op.progress + 0.3f);
@@ -109,6 +115,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToArray()) DestroyNow(go);
             toDestroy.Clear();
             loads.Clear();
+            answers.Clear();
             pendingScene = null;
             PlayerPrefs.DeleteAll();
             axes.Clear();
@@ -152,7 +159,10 @@ namespace UnityEngine
                 messages[(b.GetType(), message)] = m;
             }
             if (m == null) return;
-            try { m.Invoke(b, null); }
+            try
+            {
+                if (m.Invoke(b, null) is IEnumerator routine) b.StartCoroutine(routine);
+            }
             catch (TargetInvocationException e) { Debug.LogError(e.InnerException); }
         }
 
