@@ -537,9 +537,8 @@ public class AI_Movement : MonoBehaviour
     {
         if (!forcedDecrease)
         {
-            // Bands compare the signed steer value, so any steer to the left, being negative, uses
-            // Steer_Less_2.
-            if (myBC.steer <= 0.2f)
+            // Bands compare the size of the steer value, so left and right curves brake alike.
+            if (Mathf.Abs(myBC.steer) <= 0.2f)
             {
                 if (myBC.speed >= maxAllowedSpeed * abs.Steer_Less_2)
                 {
@@ -557,7 +556,7 @@ public class AI_Movement : MonoBehaviour
                     speed = 1;
                 }
             }
-            else if (myBC.steer > 0.2f && myBC.steer <= 0.4f)
+            else if (Mathf.Abs(myBC.steer) > 0.2f && Mathf.Abs(myBC.steer) <= 0.4f)
             {
                 if (myBC.speed >= maxAllowedSpeed * abs.Steer_Less_4)
                 {
@@ -575,7 +574,7 @@ public class AI_Movement : MonoBehaviour
                     speed = 1;
                 }
             }
-            else if (myBC.steer > 0.4f && myBC.steer <= 0.6f)
+            else if (Mathf.Abs(myBC.steer) > 0.4f && Mathf.Abs(myBC.steer) <= 0.6f)
             {
                 if (myBC.speed >= maxAllowedSpeed * abs.Steer_Less_6)
                 {
@@ -593,7 +592,7 @@ public class AI_Movement : MonoBehaviour
                     speed = 1;
                 }
             }
-            else if (myBC.steer > 0.6f && myBC.steer <= 0.8f)
+            else if (Mathf.Abs(myBC.steer) > 0.6f && Mathf.Abs(myBC.steer) <= 0.8f)
             {
                 if (myBC.speed >= maxAllowedSpeed * abs.Steer_Less_8)
                 {
@@ -611,7 +610,7 @@ public class AI_Movement : MonoBehaviour
                     speed = 1;
                 }
             }
-            else if (myBC.steer > 0.8f && myBC.steer <= 1)
+            else if (Mathf.Abs(myBC.steer) > 0.8f && Mathf.Abs(myBC.steer) <= 1)
             {
                 if (myBC.speed >= maxAllowedSpeed * abs.Steer_Less_10)
                 {
@@ -629,7 +628,7 @@ public class AI_Movement : MonoBehaviour
                     speed = 1;
                 }
             }
-            else if (myBC.steer > 1)
+            else if (Mathf.Abs(myBC.steer) > 1)
             {
                 if (myBC.speed >= maxAllowedSpeed * abs.Steer_More_10)
                 {

@@ -117,6 +117,21 @@ public class RaceTests
         }
     }
 
+    [Fact]
+    public void ARivalBrakesForASharpCurveToTheLeft()
+    {
+        Play.Start("Main_Game");
+        Play.Click("Menu_Manager.ChooseLevel", 0);
+        Play.Wait(10f);
+        BikeControl rival = Rivals()[2].GetComponent<BikeControl>();
+        rival.transform.position += new Vector3(150, 0, 0);
+        rival.speed = 0.8f * rival.bikeSetting.LimitForwardSpeed;
+        Engine.Frame();
+        Engine.Frame();
+        Assert.True(rival.steer < -0.6f);
+        Assert.Equal(-1f, rival.accel);
+    }
+
     [Theory]
     [InlineData(0, 0f)]
     [InlineData(2, 1500f)]
