@@ -1124,10 +1124,11 @@ public class Menu_Manager : MonoBehaviour {
 
     /// <summary>
     /// Same format as above for a plain time, used for the made-up rival times. It leaves the text
-    /// colour unchanged.
+    /// colour unchanged, and shows a made-up time below zero, from a short race, as zero.
     /// </summary>
     public void CalculatePlayerTimings(Text t, float passedTime)
     {
+        passedTime = Mathf.Max(passedTime, 0f);
         if (passedTime < 10f)
         {
             t.text = "00 : 0" + passedTime.ToString("F2").Substring(0, 1) + " : " + passedTime.ToString("F2").Substring(2, 2);

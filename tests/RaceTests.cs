@@ -185,11 +185,11 @@ public class RaceTests
     }
 
     [Theory]
-    [InlineData(1, "st", "500", 3)]
-    [InlineData(2, "nd", "300", 2)]
-    [InlineData(3, "rd", "150", 2)]
-    [InlineData(4, "th", "x", 2)]
-    public void EachRankPaysItsRewardWithACappedBonusAndRaisesStarsOnly(int rank, string extension, string reward, int stars)
+    [InlineData(1, "st", "500", 3, 62.5f, "01 : 02 : 50")]
+    [InlineData(2, "nd", "300", 2, 62.5f, "01 : 02 : 50")]
+    [InlineData(3, "rd", "150", 2, 62.5f, "01 : 02 : 50")]
+    [InlineData(4, "th", "x", 2, 20.5f, "00 : 20 : 50")]
+    public void EachRankPaysItsRewardWithACappedBonusAndRaisesStarsOnly(int rank, string extension, string reward, int stars, float time, string shown)
     {
         Play.New();
         PlayerPrefs.SetInt("LV0_Stars", 2);
@@ -201,13 +201,13 @@ public class RaceTests
         Rank_Manager rm = Play.Get<Rank_Manager>();
         rm.StartTimer(false);
         rm.lastPlayerRank = rank;
-        rm.passedTime = 62.5f;
+        rm.passedTime = time;
         Player().GetComponent<Player_Bonuses>().totalmsTime = 100f;
         Play.Get<Menu_Manager>().ShowGameOverScreen();
 
         Assert.Equal(extension, Play.Text("positionExtensionText"));
         Assert.Equal(rank + ". YOU", Play.Text("rank" + rank + "Txt"));
-        Assert.Equal("01 : 02 : 50", Play.Text("timing" + rank + "Txt"));
+        Assert.Equal(shown, Play.Text("timing" + rank + "Txt"));
         string[] times = Enumerable.Range(1, 4).Select(i => Play.Text("timing" + i + "Txt")).ToArray();
         Assert.All(times, t => Assert.Matches(@"^\d\d : \d\d : \d0$", t));
         Assert.Equal(times.OrderBy(t => t), times);
