@@ -26,6 +26,7 @@ public class Change_Bikes : MonoBehaviour
 				gameObject.SetActive(false);
 			}
 			allBikes[i].SetActive(true);
+			index = i;
 			thisBC.target = allBikes[i].transform;
 			thisBC.BikerMan = allBikes[i].GetComponent<BikeControl>().bikeSetting.bikerMan;
 			Debug.Log("Switched bike to " + allBikes[i].name);

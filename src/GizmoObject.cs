@@ -13,9 +13,9 @@ public class GizmoObject : MonoBehaviour
         Vector3 direction = transform.TransformDirection(Vector3.forward) / 2;
         Gizmos.DrawRay(transform.position, direction);
         Matrix4x4 rotationMatrix = Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one * GSize);
-        // Set after DrawRay so only the cube is rotated. GSize scales it twice, so a GSize of 2
-        // draws a 4-unit cube.
+        // Set after DrawRay so only the cube is rotated and scaled, a GSize of 2 drawing a 2-unit
+        // cube.
         Gizmos.matrix = rotationMatrix;
-        Gizmos.DrawCube(Vector3.zero, Vector3.one * GSize);
+        Gizmos.DrawCube(Vector3.zero, Vector3.one);
     }
 }

@@ -35,8 +35,6 @@ public class ComponentTests
         Assert.Equal(new[] { false, false, true }, new[] { "Bike_A", "Bike_B", "Bike_C" }.Select(Play.Shown));
         Assert.Equal("Bike_C", Play.Get<BikeCamera>().target.name);
         Play.Click("Change_Bikes.NextBike");
-        Play.Click("Change_Bikes.NextBike");
-        Play.Click("Change_Bikes.NextBike");
         Assert.Equal("Bike_A", Play.Get<BikeCamera>().target.name);
         Play.Click("Change_Bikes.ChangeBike", 3);
         Assert.True(Play.Logged("Error: Invalid value passed in bike switching."));
@@ -85,6 +83,6 @@ public class ComponentTests
         Assert.Equal(g.transform.position, ray.a);
         Assert.Equal(new Vector3(0, 0, 0.5f), ray.b);
         Assert.Equal(g.transform.position, cube.a);
-        Assert.Equal(new Vector3(4, 4, 4), cube.b);
+        Assert.Equal(new Vector3(2, 2, 2), cube.b);
     }
 }
