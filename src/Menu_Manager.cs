@@ -957,8 +957,11 @@ public class Menu_Manager : MonoBehaviour {
     public void PlayNextRace()
     {
         // The next track is chosen by index, the first after the last, and the race scene is
-        // reloaded to set it up.
-        theDB.levelChoice = (theDB.levelChoice + 1) % allLevels.Length;
+        // reloaded to set it up. Without a Player_DB the reload shows the selection screen.
+        if (theDB != null)
+        {
+            theDB.levelChoice = (theDB.levelChoice + 1) % allLevels.Length;
+        }
         Replay();
     }
 

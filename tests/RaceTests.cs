@@ -182,6 +182,10 @@ public class RaceTests
         Assert.InRange(PlayerPrefs.GetFloat("LV0_BT"), 40f, 45f);
         Assert.Equal(1, Play.Pref("LV1_UL") & Play.Pref("PL_GSG") & Play.Pref("PL_SC"));
         Assert.Equal(0.1f, Time.timeScale, 1);
+
+        Play.Click("Menu_Manager.PlayNextRace");
+        Play.Wait(0.1f);
+        Assert.Equal(!fromTheMenu, Play.Shown("levelSelectionScreen"));
     }
 
     [Theory]
