@@ -538,7 +538,8 @@ public class AI_Movement : MonoBehaviour
         if (!forcedDecrease)
         {
             // Bands compare the size of the steer value, so left and right curves brake alike.
-            if (Mathf.Abs(myBC.steer) <= 0.2f)
+            float steer = Mathf.Abs(myBC.steer);
+            if (steer <= 0.2f)
             {
                 if (myBC.speed >= maxAllowedSpeed * abs.Steer_Less_2)
                 {
@@ -556,7 +557,7 @@ public class AI_Movement : MonoBehaviour
                     speed = 1;
                 }
             }
-            else if (Mathf.Abs(myBC.steer) > 0.2f && Mathf.Abs(myBC.steer) <= 0.4f)
+            else if (steer > 0.2f && steer <= 0.4f)
             {
                 if (myBC.speed >= maxAllowedSpeed * abs.Steer_Less_4)
                 {
@@ -574,7 +575,7 @@ public class AI_Movement : MonoBehaviour
                     speed = 1;
                 }
             }
-            else if (Mathf.Abs(myBC.steer) > 0.4f && Mathf.Abs(myBC.steer) <= 0.6f)
+            else if (steer > 0.4f && steer <= 0.6f)
             {
                 if (myBC.speed >= maxAllowedSpeed * abs.Steer_Less_6)
                 {
@@ -592,7 +593,7 @@ public class AI_Movement : MonoBehaviour
                     speed = 1;
                 }
             }
-            else if (Mathf.Abs(myBC.steer) > 0.6f && Mathf.Abs(myBC.steer) <= 0.8f)
+            else if (steer > 0.6f && steer <= 0.8f)
             {
                 if (myBC.speed >= maxAllowedSpeed * abs.Steer_Less_8)
                 {
@@ -610,7 +611,7 @@ public class AI_Movement : MonoBehaviour
                     speed = 1;
                 }
             }
-            else if (Mathf.Abs(myBC.steer) > 0.8f && Mathf.Abs(myBC.steer) <= 1)
+            else if (steer > 0.8f && steer <= 1)
             {
                 if (myBC.speed >= maxAllowedSpeed * abs.Steer_Less_10)
                 {
@@ -628,7 +629,7 @@ public class AI_Movement : MonoBehaviour
                     speed = 1;
                 }
             }
-            else if (Mathf.Abs(myBC.steer) > 1)
+            else if (steer > 1)
             {
                 if (myBC.speed >= maxAllowedSpeed * abs.Steer_More_10)
                 {

@@ -412,7 +412,7 @@ public class Menu_Manager : MonoBehaviour {
         // A stored 0 means no best time yet, so the first sprint finish always saves. After that,
         // only a smaller time replaces it. In a checkpoint race passedTime is the time left, so
         // only a larger one replaces it, and a race lost at 0 saves nothing.
-        if (checkPointRace ? myRM.passedTime > PlayerPrefs.GetFloat(theKeyTime) : PlayerPrefs.GetFloat(theKeyTime) > myRM.passedTime || PlayerPrefs.GetFloat(theKeyTime) == 0)
+        if (checkPointRace ? myRM.passedTime > PlayerPrefs.GetFloat(theKeyTime) : (PlayerPrefs.GetFloat(theKeyTime) > myRM.passedTime || PlayerPrefs.GetFloat(theKeyTime) == 0))
         {
             PlayerPrefs.SetFloat(theKeyTime, myRM.passedTime);
         }
